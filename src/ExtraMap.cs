@@ -140,7 +140,7 @@ namespace Logic
         /// </summary>
         public Tile GetTile(int row, int col)
         {
-            if (col < this.WidthOfTheMap && row < this.LengthOfTheMap)
+            if (col >= 0 && col < this.WidthOfTheMap && row < this.LengthOfTheMap)
                 return this.ListOfTiles[this.WidthOfTheMap * row + col];
 
             // Niewłaściwa współrzędna
@@ -148,15 +148,20 @@ namespace Logic
         }
 
         /// <summary>
-        /// This inserts rather than overwrites. List.Insert moves the tile at the index and every
-        /// later one up a place, and the list grows. The index may not exceed the current count, so
-        /// on an empty map tiles must be placed in row-major order, (0,0), (0,1) and so on, or the
-        /// list throws ArgumentOutOfRangeException.
+        /// A tile already at the index is replaced. A place past the list's end is added, and it may
+        /// not exceed the current count, so on an empty map tiles must be placed in row-major order,
+        /// (0,0), (0,1) and so on, or the list throws ArgumentOutOfRangeException.
         /// </summary>
         public void SetTile(int row, int col, Tile tile)
         {
-            if (col < this.WidthOfTheMap && row < this.LengthOfTheMap)
-                this.ListOfTiles.Insert(this.WidthOfTheMap * row + col, tile);
+            if (col >= 0 && col < this.WidthOfTheMap && row < this.LengthOfTheMap)
+            {
+                int index = this.WidthOfTheMap * row + col;
+                if (index < this.ListOfTiles.Count)
+                    this.ListOfTiles[index] = tile;
+                else
+                    this.ListOfTiles.Insert(index, tile);
+            }
             else
                 // Niewłaściwa współrzędna
                 throw new IndexOutOfRangeException();
@@ -253,8 +258,8 @@ namespace Logic
             => Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
 
         /// <summary>
-        /// GetTile and SetTile never set these. After SetTile moves later tiles up, their stored
-        /// indices no longer match their place in ListOfTiles unless the caller updates them.
+        /// GetTile and SetTile never set these, so the caller keeps them matching the tile's place
+        /// in ListOfTiles.
         /// </summary>
         private int _RowIndex;
         [ProtoMember(9, IsRequired = true, Name = @"RowIndex", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]

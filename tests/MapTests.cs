@@ -80,31 +80,33 @@ namespace Logic.Tests
         }
 
         [Fact]
-        public void RowOrColumnAtOrPastTheMapEdgeThrowsIndexOutOfRange()
+        public void RowOrColumnOffTheMapThrowsIndexOutOfRange()
         {
             Map map = MakeMap();
 
             Assert.Throws<IndexOutOfRangeException>(() => map.GetTile(Length, 0));
             Assert.Throws<IndexOutOfRangeException>(() => map.GetTile(0, Width));
+            Assert.Throws<IndexOutOfRangeException>(() => map.GetTile(1, -1));
             Assert.Throws<IndexOutOfRangeException>(() => map.SetTile(Length, 0, new Tile()));
             Assert.Throws<IndexOutOfRangeException>(() => map.SetTile(0, Width, new Tile()));
+            Assert.Throws<IndexOutOfRangeException>(() => map.SetTile(1, -1, new Tile()));
             Assert.Equal(Width * Length, map.ListOfTiles.Count);
         }
 
         [Fact]
-        public void SetTileOnATakenPlaceInsertsAndMovesLaterTilesUp()
+        public void SetTileOnATakenPlaceReplacesThatTileAlone()
         {
             Map map = MakeMap();
-            Tile before = map.GetTile(0, 1);
+            Tile next = map.GetTile(0, 2);
             Tile last = map.GetTile(Length - 1, Width - 1);
-            Tile inserted = new Tile();
+            Tile replacement = new Tile();
 
-            map.SetTile(0, 1, inserted);
+            map.SetTile(0, 1, replacement);
 
-            Assert.Same(inserted, map.GetTile(0, 1));
-            Assert.Same(before, map.GetTile(0, 2));
-            Assert.Equal(Width * Length + 1, map.ListOfTiles.Count);
-            Assert.Same(last, map.ListOfTiles[Width * Length]);
+            Assert.Same(replacement, map.GetTile(0, 1));
+            Assert.Same(next, map.GetTile(0, 2));
+            Assert.Same(last, map.GetTile(Length - 1, Width - 1));
+            Assert.Equal(Width * Length, map.ListOfTiles.Count);
         }
 
         [Fact]
