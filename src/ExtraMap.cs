@@ -148,9 +148,9 @@ namespace Logic
         }
 
         /// <summary>
-        /// A tile already at the index is replaced. A place past the list's end is added, and it may
-        /// not exceed the current count, so on an empty map tiles must be placed in row-major order,
-        /// (0,0), (0,1) and so on, or the list throws ArgumentOutOfRangeException.
+        /// A tile already at the index is replaced, and one at the list's end is added. An index past
+        /// the current count makes the list throw ArgumentOutOfRangeException, so on an empty map
+        /// tiles must be placed in row-major order, (0,0), (0,1) and so on.
         /// </summary>
         public void SetTile(int row, int col, Tile tile)
         {
